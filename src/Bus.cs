@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class Bus : MonoBehaviour
+{
+    public Transform EnteringPrisoners;
+    public Transform ExitingPrisoners;
+    public Transform CutSceneCamera;
+    [HideInInspector]
+    public Prisoner[] prisoners;
+
+    public static bool prisonersSeated;
+	void OnEnable()
+    {
+        // Only prisoners active at this moment are found and stored.
+        prisoners = FindObjectsOfType<Prisoner>();
+        foreach (Prisoner p in prisoners)
+            p.gameObject.SetActive(false);
+    }
+}
