@@ -16,7 +16,15 @@ public class BusSelection : MonoBehaviour
     public GameObject Bus34Tires;
     void Awake()
     {
-       
+        int vehicle = PlayerPrefs.GetInt(GameConstants.VehicleSelected);
+        Bus12.SetActive(vehicle < 2);
+        Bus12Tires.SetActive(vehicle < 2);
+        Bus1Mesh.SetActive(vehicle == 0);
+        Bus2Mesh.SetActive(vehicle == 1);
+        Bus34.SetActive(vehicle >= 2);
+        Bus34Tires.SetActive(vehicle >= 2);
+        Bus3Mesh.SetActive(vehicle == 2);
+        Bus4Mesh.SetActive(vehicle == 3);
     }
 
   
