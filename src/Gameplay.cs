@@ -112,6 +112,7 @@ public class Gameplay : MonoBehaviour {
         ConsoliPELDERIXUtills.showBanner();
     }
     void Start () {
+        timeForLevel = levels[currentLevel].levelTime;
         StartCoroutine(showBannerAd());
         StartCoroutine(showLevelObjective());
         GenerateObjective();
@@ -158,10 +159,10 @@ public class Gameplay : MonoBehaviour {
 
             }
         }
-        // Only counts at full speed, so paused and slowed time is excluded.
+        // Counts down the level's time only at full speed, so paused and slowed time is excluded.
         if (Time.timeScale == 1)
         {
-            timeForLevel += Time.deltaTime;
+            timeForLevel -= Time.deltaTime;
         }
         CheckLevelObjectiveCompleted();
         // Success is checked before failure, so reaching the last checkpoint in the same frame as

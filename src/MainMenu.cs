@@ -131,6 +131,10 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases
             }
         }
 
+        if (PlayerPrefs.GetInt(GameConstants.VehiclesUnlocked) == allScreens.VEHICLESELECTION.vehicleManager.Length)
+        {
+            UnlockAllVehicles();
+        }
         if(allScreens.VEHICLESELECTION.vehicleManager[vehicleVisible].isUnlocked){
             
             allScreens.VEHICLESELECTION.unlockVehicle.SetActive(false);
@@ -206,9 +210,9 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases
     public void LevelSelected(int val)
     {
         PlayerPrefs.SetInt(GameConstants.LevelSelected, val);
-        // Resets the index without switching the shown vehicle model, so the displayed child may
-        // not match it.
-        vehicleVisible = 0;
+        // Browses back to the first vehicle, so the shown model, lock panel and index agree.
+        while (vehicleVisible > 0)
+            PreviousVehicle();
         allScreens.MainCanvas.SetActive(false);
         allScreens.VEHICLESELECTION.vehicleSelectionObj.SetActive(true);
     }
@@ -314,13 +318,20 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases
         else if(Id.Equals(pelderixInApp.SKUS[2].ID))
         {
             ConsoliPELDERIXUtills.logScreen("Unlock All(Vehicles) In Apps Purchased Successfully");
-            // Stores a count under VehiclesUnlocked; the vehicleManager isUnlocked flags shown
-            // here are not changed.
+            // Stores the vehicle count under VehiclesUnlocked, which Start reads on later visits.
             PlayerPrefs.SetInt(GameConstants.VehiclesUnlocked, allScreens.VEHICLESELECTION.vehicleManager.Length);
             PlayerPrefs.Save();
-            allScreens.VEHICLESELECTION.unlockAllVehicle.SetActive(false);
+            UnlockAllVehicles();
         }
         InAppSheet.SetActive(false);
+    }
+
+    void UnlockAllVehicles()
+    {
+        foreach (Screens.Vehicle.VehicleManager vehicle in allScreens.VEHICLESELECTION.vehicleManager)
+            vehicle.isUnlocked = true;
+        allScreens.VEHICLESELECTION.unlockVehicle.SetActive(false);
+        allScreens.VEHICLESELECTION.unlockAllVehicle.SetActive(false);
     }
 
     public void VehicleSelected()
