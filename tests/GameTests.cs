@@ -137,11 +137,9 @@ public class GameTests
 		PlayerPrefs.SetFloat(GameConstants.Music, 0.4f);
 		Menu();
 		Do("MainMenu SettingsClicked");
-		Slider music = Find("MusicSlider").GetComponent<Slider>();
-		Assert.Equal(0.4f, music.value);
+		Assert.Equal(0.4f, Find("MusicSlider").GetComponent<Slider>().value);
 		Assert.Equal(1f, Find("SoundSlider").GetComponent<Slider>().value);
-		music.value = 0.7f;
-		Do("MainMenu toggleMusic", "MainMenu toggleSound");
+		Do("MusicSlider SetValueWithoutNotify 0.7", "MainMenu toggleMusic", "MainMenu toggleSound");
 		Assert.Equal(0.7f, PlayerPrefs.GetFloat(GameConstants.Music));
 		Assert.Equal(0.7f, Find("MenuMusic").GetComponent<AudioSource>().volume);
 		Assert.Equal(0f, PlayerPrefs.GetFloat(GameConstants.Sound, 1));
