@@ -207,6 +207,9 @@ public class Gameplay : MonoBehaviour {
     IEnumerator showLevelObjective()
     {
         yield return new WaitForSeconds(1);
+        // Home or Restart may already be loading a scene; freezing time now would stall that load.
+        if (dialogs.loadingScreen.activeSelf)
+            yield break;
         objectiveText.text = levels[currentLevel].ObjectiveText;
         dialogs.levelObjective.SetActive(true);
         // Near zero rather than zero, so the game stays effectively frozen while the dialog shows.
@@ -293,9 +296,9 @@ public class Gameplay : MonoBehaviour {
     {
        
         yield return new WaitForSeconds(1);
-        // Unlocks the next level only when the one just finished is the highest unlocked, so
-        // replaying earlier levels never adds more.
-        if((currentLevel +1) == PlayerPrefs.GetInt(GameConstants.LevelsUnlocked, 1))
+        // Unlocks the next level only when the one just finished is the highest unlocked and a
+        // next level exists, so replaying earlier levels or the last one never adds more.
+        if((currentLevel +1) == PlayerPrefs.GetInt(GameConstants.LevelsUnlocked, 1) && (currentLevel + 1) < levels.Length)
         {
             PlayerPrefs.SetInt(GameConstants.LevelsUnlocked, PlayerPrefs.GetInt(GameConstants.LevelsUnlocked, 1)+1);
         }

@@ -289,6 +289,12 @@ public class GameTests
 		Assert.Contains("[ad] interstitial 3", printed.ToString());
 		Do("Gameplay NextLevelClicked", "wait 1.5");
 		Assert.True(Active("Level2"));
+		PlayerPrefs.SetInt(GameConstants.LevelsUnlocked, 10);
+		Play(9, 0);
+		ReachAllCheckpoints();
+		Assert.Equal(10, PlayerPrefs.GetInt(GameConstants.LevelsUnlocked));
+		Do("Gameplay NextLevelClicked", "wait 1.5");
+		Assert.True(Active("Level10") && Active("Bus(Clone)"));
 	}
 
 	[Fact]
@@ -343,11 +349,13 @@ public class GameTests
 	public void RestartAndHomeShowLoadingThenLoad()
 	{
 		Gameplay game = Play(0, 0);
-		Do("Gameplay RestartClicked");
+		Do("enter Checkpoint1", "wait 3", "Gameplay RestartClicked");
 		Assert.True(Active("LoadingScreen"));
-		Do("wait 2.5");
+		Do("wait 1.3");
 		Assert.NotSame(game, Object.FindObjectOfType<Gameplay>());
-		Do("Gameplay HideObjectiveDialog", "Gameplay HomeClicked", "wait 1.5");
+		Do("enter Checkpoint1");
+		Assert.True(Active("Prisoner1"));
+		Do("Gameplay PauseButtonPressed", "Gameplay HomeClicked", "wait 1.5");
 		Assert.True(Active("MainMenu"));
 	}
 
