@@ -17,11 +17,11 @@ namespace UnityStandardAssets.Utility
 		
 		{
 			this.target=FindObjectOfType<Gameplay>().CurrentBus.transform.GetChild(0).transform;
-			Gameplay g=FindObjectOfType<Gameplay>();
+			Gameplay gameplay=FindObjectOfType<Gameplay>();
 		
 				// Vehicle indices below 2 follow at 12.5 units and the rest at 18, overriding the
 				// inspector distance and height.
-				if(g.currentVehicle<2)
+				if(gameplay.currentVehicle<2)
 				{
 					this.distance=12.5f;
 					this.height = 4.4f;
@@ -42,19 +42,19 @@ namespace UnityStandardAssets.Utility
 			{
 				return;
 			}
-			float y = this.target.eulerAngles.y;
-			float b = this.target.position.y + this.height;
-			float num = base.transform.eulerAngles.y;
-			float y2 = base.transform.position.y;
-			num = Mathf.LerpAngle(num, y, this.rotationDamping * Time.deltaTime);
-			y2 = Mathf.Lerp(y2, b, this.heightDamping * Time.deltaTime);
-			Quaternion quaternion = Quaternion.Euler(0f, num, 0f);
-			base.transform.position = this.target.position;
+			float wantedRotationAngle = this.target.eulerAngles.y;
+			float wantedHeight = this.target.position.y + this.height;
+			float currentRotationAngle = transform.eulerAngles.y;
+			float currentHeight = transform.position.y;
+			currentRotationAngle = Mathf.LerpAngle(currentRotationAngle, wantedRotationAngle, this.rotationDamping * Time.deltaTime);
+			currentHeight = Mathf.Lerp(currentHeight, wantedHeight, this.heightDamping * Time.deltaTime);
+			Quaternion currentRotation = Quaternion.Euler(0f, currentRotationAngle, 0f);
+			transform.position = this.target.position;
 			// Offset uses only the damped yaw, so target pitch and roll never tilt the camera.
-			base.transform.position -= quaternion * Vector3.forward * this.distance;
+			transform.position -= currentRotation * Vector3.forward * this.distance;
 			// Height is replaced by the damped value, not the target's.
-			base.transform.position = new Vector3(base.transform.position.x, y2, base.transform.position.z);
-			base.transform.LookAt(this.target);
+			transform.position = new Vector3(transform.position.x, currentHeight, transform.position.z);
+			transform.LookAt(this.target);
 		}
 	}
 }
