@@ -115,12 +115,12 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases
         {
             allScreens.LEVELSELECTION.UnlockAllLevels.SetActive(false);
         }
-        int m = PlayerPrefs.GetInt(GameConstants.LevelsUnlocked, 1);
+        int levelsUnlocked = PlayerPrefs.GetInt(GameConstants.LevelsUnlocked, 1);
         for (int i = 0; i < allScreens.LEVELSELECTION.levels.transform.childCount; i++)
         {
             // Indexes below the unlocked count lose their first child, and the rest are made
             // non-interactive.
-            if (i < m)
+            if (i < levelsUnlocked)
             {
                 allScreens.LEVELSELECTION.levels.transform.GetChild(i).transform.GetChild(0).gameObject.SetActive(false);
                 
