@@ -2,7 +2,7 @@ public static class GameConstants
 {
 	#region Scene Names
 	/// <summary>
-	/// Must match scene names in the build; GameSplash loads "MainMenu" by literal, so rename both.
+	/// Must match scene names in the build.
 	/// </summary>
 	public static string MainMenuScene = "MainMenu";
 	public static string GamePlayScene = "Gameplay";

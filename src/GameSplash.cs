@@ -7,7 +7,7 @@ public class GameSplash : MonoBehaviour
 	public string videoName;
 	void Start()
 	{
-		var operation = SceneManager.LoadSceneAsync("MainMenu");
+		var operation = SceneManager.LoadSceneAsync(GameConstants.MainMenuScene);
 
 		operation.allowSceneActivation = false;
 
