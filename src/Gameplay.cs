@@ -334,8 +334,8 @@ public class Gameplay : MonoBehaviour {
 
     IEnumerator ActivateScene(AsyncOperation operation)
     {
-        // Just under 1 so Update neither counts level time nor treats the game as paused while
-        // loading.
+        // Just under 1 so Update stops counting level time while loading; it also hides
+        // GameObjectsToHide, as in a pause.
         Time.timeScale = .99f;
         // Unity holds async loads at 0.9 progress while activation is disabled.
         while (operation.progress < 0.9f)
